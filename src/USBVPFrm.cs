@@ -215,10 +215,10 @@ namespace VidPid
             {
                 try
                 {
-                    // The results are discarded; these calls only make non-hex text throw. Four
-                    // hex digits fit an int, e.g. "04d9" is 1241.
-                    Convert.ToInt32(Vid, 16);
-                    Convert.ToInt32(Pid, 16);
+                    // The results are discarded; these calls only make text other than hex digits
+                    // throw, a "0x" prefix included. Four hex digits fit an int, e.g. "04d9" is 1241.
+                    int.Parse(Vid, System.Globalization.NumberStyles.AllowHexSpecifier);
+                    int.Parse(Pid, System.Globalization.NumberStyles.AllowHexSpecifier);
                     Temp = Vid + ":" + Pid;
                     listBoxList.Items.Add(Temp);
                 }

@@ -97,6 +97,7 @@ namespace VidPid.Tests
         [Theory]
         [InlineData("04d", "a001", "value must four digit example:04d9")]
         [InlineData("04d9", "a0g1", "value is not a valid integer value")]
+        [InlineData("0x12", "a001", "value is not a valid integer value")]
         public void AddRefusesWithItsMessageAndLeavesTheList(string vid, string pid, string message)
         {
             string[] before = Start();
