@@ -87,7 +87,6 @@ namespace VidPid
             {
                 File.CopyTo(dPath + @"\" + File.Name, true);
             }
-            DirectoryInfo DpathInfo = new DirectoryInfo(dPath);
             DirectoryInfo[] MyDirectorys = SpathInfo.GetDirectories();
             foreach (DirectoryInfo Directory in MyDirectorys)
             {
@@ -167,7 +166,7 @@ namespace VidPid
 
         private void USBVPFrm_Load(object sender, EventArgs e)
         {
-            String FolderDir = Application.StartupPath.ToString() + "\\USBVP";
+            String FolderDir = Application.StartupPath + "\\USBVP";
             //判断系统是XP还是WIN7
             if (IsHighSystemVersion())
             {
@@ -197,8 +196,7 @@ namespace VidPid
             // the return value is not used.
             _myXml.CreateUSBVPFile(USBVPFileDir,USBVP);
             //获取USBVP列表
-            ArrayList MyUSBVP = new ArrayList();
-            MyUSBVP = _myXml.GetUSBVP(USBVPFileDir);
+            ArrayList MyUSBVP = _myXml.GetUSBVP(USBVPFileDir);
             for (int i = 0; i < MyUSBVP.Count; i++)
             {
                 listBoxList.Items.Add(MyUSBVP[i].ToString());
@@ -209,7 +207,6 @@ namespace VidPid
         {
             string Vid = textBoxVid.Text;
             string Pid = textBoxPid.Text;
-            string Temp = string.Empty;
             // Duplicates are not checked, and entries keep the case as typed, e.g. "04D9:A001".
             if (Vid.Length == 4 && Pid.Length == 4)
             {
@@ -219,8 +216,7 @@ namespace VidPid
                     // throw, a "0x" prefix included. Four hex digits fit an int, e.g. "04d9" is 1241.
                     int.Parse(Vid, System.Globalization.NumberStyles.AllowHexSpecifier);
                     int.Parse(Pid, System.Globalization.NumberStyles.AllowHexSpecifier);
-                    Temp = Vid + ":" + Pid;
-                    listBoxList.Items.Add(Temp);
+                    listBoxList.Items.Add(Vid + ":" + Pid);
                 }
                 catch
                 {
