@@ -83,14 +83,14 @@ namespace VidPid
             }
             DirectoryInfo SpathInfo = new DirectoryInfo(sPath);
             FileInfo[] Files = SpathInfo.GetFiles();
-            foreach (FileInfo File in Files)
+            foreach (FileInfo SourceFile in Files)
             {
-                File.CopyTo(dPath + @"\" + File.Name, true);
+                SourceFile.CopyTo(dPath + @"\" + SourceFile.Name, true);
             }
             DirectoryInfo[] MyDirectorys = SpathInfo.GetDirectories();
-            foreach (DirectoryInfo Directory in MyDirectorys)
+            foreach (DirectoryInfo SourceDirectory in MyDirectorys)
             {
-                CopyFolder(Directory.FullName, dPath + @"//" + Directory.Name);
+                CopyFolder(SourceDirectory.FullName, dPath + @"//" + SourceDirectory.Name);
             }
         }
 

@@ -71,9 +71,9 @@ namespace VidPid
             // The file must have a MyUSBVP element; each child's text becomes one entry, in
             // document order.
             XmlNode node = document.SelectSingleNode("//MyUSBVP");
-            foreach (XmlNode node2 in node.ChildNodes)
+            foreach (XmlNode child in node.ChildNodes)
             {
-                Temp.Add(node2.InnerText);
+                Temp.Add(child.InnerText);
             }
             return Temp;
         }
